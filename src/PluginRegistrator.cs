@@ -10,11 +10,12 @@ namespace Plugins.Socket;
 public class PluginRegistrator
 {
     /// <summary>
-    /// Register document provider that provides document data from a browser extension.
+    /// Register document provider that provides document data from a browser extension, and the browsers' application status provider.
     /// </summary>
     /// <param name="serviceRegistry"></param>
     public PluginRegistrator(IServiceRegistry serviceRegistry)
     {
         serviceRegistry.RegisterInstance<IDocumentRetreiver>(new SocketDocumentRetreiver());
+        serviceRegistry.RegisterInstance<IApplicationStatusProvider>(new ChromeApplicationStatusProvider());
     }
 }
