@@ -3,6 +3,7 @@ using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
 using Finkit.ManicTime.Shared.Helpers;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Timers;
 using WebSocketSharp.Server;
@@ -14,9 +15,9 @@ namespace Plugins.Socket;
 /// </summary>
 public class DocumentSocketServer
 {
-    private static Dictionary<string, BrowserMessageContainer> documentCache;
+    private static ConcurrentDictionary<string, BrowserMessageContainer> documentCache;
 
-    public static Dictionary<string, BrowserMessageContainer> DocumentCache
+    public static ConcurrentDictionary<string, BrowserMessageContainer> DocumentCache
     {
         get { return documentCache; }
         private set { documentCache = value; }
@@ -37,7 +38,7 @@ public class DocumentSocketServer
     public DocumentSocketServer()
     {
         this.port = 49320;
-        DocumentCache = new Dictionary<string, BrowserMessageContainer>();
+        DocumentCache = new ConcurrentDictionary<string, BrowserMessageContainer>();
         this.StartWebSocketsAndRetreiveDocuments();
         System.Timers.Timer timer = new System.Timers.Timer();
         timer.AutoReset = true;
@@ -81,7 +82,7 @@ public class DocumentSocketServer
     public static bool IsPrivate(string processName)
     {
         bool? isPrivate = null;
-        var browserMessage = DocumentCache.GetValueOrDefault(processName.ToLower());
+        var browserMessage = DocumentCache.GetValueOrDefault(_mapProcessNames.GetValueOrDefault(processName.ToLower(), processName.ToLower()));
 
         if (browserMessage != null)
         {

@@ -92,9 +92,11 @@ public class PluginTests : IClassFixture<PluginHost>
     {
         await Send(49320, "opera",
             "{\"processName\":\"chrome\",\"title\":\"Example\",\"url\":\"https://example.com/\",\"isPrivate\":true}",
+            "{\"processName\":\"microsoft-edge\",\"title\":\"Edge\",\"url\":\"https://www.bing.com/\",\"isPrivate\":true}",
             "{\"processName\":\"opera\",\"title\":\"Example\",\"url\":\"https://example.com/\"}");
 
         Assert.True(DocumentSocketServer.IsPrivate("Chrome"));
+        Assert.True(DocumentSocketServer.IsPrivate("msedge"));
         Assert.False(DocumentSocketServer.IsPrivate("opera"));
         Assert.False(DocumentSocketServer.IsPrivate("safari"));
     }
