@@ -49,25 +49,25 @@ public class DocumentSocketServer
     public static DocumentInfo GetDocument(string processName)
     {
         // Map the process name to the one used in the browser extension.
-        var processNmae = _mapProcessNames.GetValueOrDefault(processName.ToLower());
+        var mappedProcessName = _mapProcessNames.GetValueOrDefault(processName.ToLower());
 
-        if (processNmae == null)
+        if (mappedProcessName == null)
         {
-            processNmae = processName.ToLower();
+            mappedProcessName = processName.ToLower();
         }
 
-        var browserMessage = DocumentCache.GetValueOrDefault(processNmae);
+        var browserMessageContainer = DocumentCache.GetValueOrDefault(mappedProcessName);
 
-        if (browserMessage != null && browserMessage.IsValid && browserMessage.BrowserMessage.Url != null)
+        if (browserMessageContainer != null && browserMessageContainer.IsValid && browserMessageContainer.BrowserMessage.Url != null)
         {
-            var host = UrlHelper.ExtractUrl(browserMessage.BrowserMessage.Url);
+            var url = UrlHelper.ExtractUrl(browserMessageContainer.BrowserMessage.Url);
 
             return new DocumentInfo
             {
-                DocumentGroupName = host.Host,
-                DocumentName = host.ToString(),
+                DocumentGroupName = url.Host,
+                DocumentName = url.ToString(),
                 DocumentType = Finkit.ManicTime.Shared.DocumentTracking.DocumentTypes.WebSite,
-                Title = browserMessage.BrowserMessage.Title
+                Title = browserMessageContainer.BrowserMessage.Title
             };
         }
 
@@ -82,14 +82,14 @@ public class DocumentSocketServer
     public static bool IsPrivate(string processName)
     {
         bool? isPrivate = null;
-        var browserMessage = DocumentCache.GetValueOrDefault(_mapProcessNames.GetValueOrDefault(processName.ToLower(), processName.ToLower()));
+        var browserMessageContainer = DocumentCache.GetValueOrDefault(_mapProcessNames.GetValueOrDefault(processName.ToLower(), processName.ToLower()));
 
-        if (browserMessage != null)
+        if (browserMessageContainer != null)
         {
-            isPrivate = browserMessage.BrowserMessage.IsPrivate;
+            isPrivate = browserMessageContainer.BrowserMessage.IsPrivate;
         }
 
-        if (browserMessage != null && browserMessage.IsValid && isPrivate.HasValue)
+        if (browserMessageContainer != null && browserMessageContainer.IsValid && isPrivate.HasValue)
         {
             return isPrivate.Value;
         }
