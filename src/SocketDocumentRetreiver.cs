@@ -7,11 +7,11 @@ public class SocketDocumentRetreiver : IDocumentRetreiver
     /// <summary>
     /// Retreives the service DocumentSocketServer which is a web socket server.
     /// </summary>
-    DocumentSocketServer socketDocumentRetreiver;
+    DocumentSocketServer documentSocketServer;
 
     public SocketDocumentRetreiver()
     {
-        this.socketDocumentRetreiver = new DocumentSocketServer();
+        this.documentSocketServer = new DocumentSocketServer();
     }
     public DocumentInfo GetDocument(ApplicationInfo application)
     {
