@@ -117,14 +117,11 @@ public class DocumentSocketServer
             return;
         }
 
-        // The first port to try for the web socket server.
-        var availablePorts = port;
-
         for (var i = 0; i < 3; i++)
         {
             try
             {
-                this.webSocketServer = new WebSocketServer("ws://localhost:" + (availablePorts + i));
+                this.webSocketServer = new WebSocketServer("ws://localhost:" + (this.port + i));
                 this.webSocketServer.Log.Level = WebSocketSharp.LogLevel.Error;
 
                 this.webSocketServer.Log.Output = (data, msg) =>
@@ -134,7 +131,7 @@ public class DocumentSocketServer
 
                 // Add a new document extensions to the given URI port /doc.
                 this.webSocketServer.AddWebSocketService<DocumentExtension>("/doc");
-                ApplicationLog.WriteInfo("Document socket server listening on port " + (availablePorts + i));
+                ApplicationLog.WriteInfo("Document socket server listening on port " + (this.port + i));
                 this.webSocketServer.Start();
                 break;
             }
